@@ -1,0 +1,6 @@
+/// <summary>
+/// The pool of corner tiles.
+/// </summary>
+public class Corners : TilesPool
+{
+}

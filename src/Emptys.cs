@@ -1,0 +1,6 @@
+/// <summary>
+/// The pool of empty tiles.
+/// </summary>
+public class Emptys : TilesPool
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The pool of straight tiles.
+/// </summary>
+public class Straights : TilesPool
+{
+}
