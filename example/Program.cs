@@ -160,8 +160,7 @@ public static class Program
 	}
 
 	/// <summary>
-	/// A cell is three characters: the tile's shape and exits (S and E with the way out, ## an empty
-	/// block, . a hole), then * for a star or = for a tile that cannot move.
+	/// The board a row a line from the top, with the ball and the hint's next swipe.
 	/// </summary>
 	private static void ShowBoard(Scene scene, StringBuilder output)
 	{
@@ -189,7 +188,7 @@ public static class Program
 			Vector3 ball = GM.ball.transform.localPosition;
 			output.AppendLine("  ball at " + Mathf.RoundToInt(ball.x) + "," + Mathf.RoundToInt(ball.y) + (GM.ball.GetComponent<BallScript>().moving ? ", rolling" : ""));
 		}
-		if (GM.end.activeInHierarchy && GM.end.GetComponent<Tiles>().hint)
+		if (GM.end.transform.Find("Hint").gameObject.activeInHierarchy)
 			output.AppendLine("  the end carries a hint");
 		if (GM.hand.activeInHierarchy)
 		{
@@ -199,10 +198,16 @@ public static class Program
 		}
 	}
 
+	/// <summary>
+	/// A cell is three characters: the tile's shape and exits (S and E with the way out, # an empty
+	/// block, . a hole, blank where a tile has gone), then * for a star and = for a tile that cannot move.
+	/// </summary>
 	private static string Cell(GameObject go)
 	{
 		if (go == null)
 			return " . ";
+		if (!go.activeInHierarchy)
+			return "   ";
 		Tiles tile = go.GetComponent<Tiles>();
 		string way = "^>v<";
 		string shape;

@@ -134,6 +134,7 @@ public class GameManager : MonoBehaviour
         // reached the end.
         if (typeOfThisLevel == 1 && collectedStars == 0)
         {
+            UIM.EnableDisablingOverlay(false);
             LevelFailed();
             yield break;
         }

@@ -11,6 +11,13 @@ using Xunit;
 /// </summary>
 public class Play : IDisposable
 {
+	/// <summary>
+	/// A level a mode, 3x3: the start's way right is open once the straight below the gap moves up.
+	/// The star level's three tiles on that path carry stars.
+	/// </summary>
+	public const string OneLevelEach = "03010210000500101411400000000300\n13000210000005001101041114001000000003000\n23010210000500101411400000000300\n";
+	public const string OneHintEach = "0040\n1040\n2040421\n";
+
 	public Scene scene;
 	public string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 	public List<string> errors = new List<string>();
@@ -44,7 +51,7 @@ public class Play : IDisposable
 	/// <summary>
 	/// Levels and hints of a test's own, one line a level, where this version's game keeps its copies.
 	/// </summary>
-	public Play WithLevels(string levels, string hints)
+	public Play WithLevels(string levels = OneLevelEach, string hints = OneHintEach)
 	{
 		Application.persistentDataPath = data;
 		Directory.CreateDirectory(LevelManager.GetPath(""));
@@ -63,6 +70,12 @@ public class Play : IDisposable
 	public void Swipe(int x, int y, string way)
 	{
 		scene.Swipe(x, y, way);
+		Engine.Run(0.5f);
+	}
+
+	public void Focus(bool hasFocus)
+	{
+		Engine.Focus(hasFocus);
 		Engine.Run(0.5f);
 	}
 
@@ -90,6 +103,27 @@ public class Play : IDisposable
 		Tap(mode);
 		Tap(mode + "-" + level);
 		Wait(1f);
+	}
+
+	/// <summary>
+	/// Opens a level as its menu button does, locked or not.
+	/// </summary>
+	public void Load(string mode, int level)
+	{
+		LevelSelectionButton button = Button(mode + "-" + level);
+		button.id = level;
+		GFM.LoadLevel(button);
+		Wait(1f);
+	}
+
+	public LevelSelectionButton Button(string name)
+	{
+		return Engine.Find(name).GetComponent<LevelSelectionButton>();
+	}
+
+	public GameObject Cell(int x, int y)
+	{
+		return GM.gameTiles[x, y];
 	}
 
 	public bool Shown(RectTransform panel)
