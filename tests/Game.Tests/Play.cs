@@ -15,7 +15,10 @@ public class Play : IDisposable
 	/// A level a mode, 3x3: the start's way right is open once the straight below the gap moves up.
 	/// The star level's three tiles on that path carry stars.
 	/// </summary>
-	public const string OneLevelEach = "03010210000500101411400000000300\n13000210000005001101041114001000000003000\n23010210000500101411400000000300\n";
+	public const string Classic = "03010210000500101411400000000300";
+	public const string Star = "13000210000005001101041114001000000003000";
+	public const string Moving = "23010210000500101411400000000300";
+	public const string OneLevelEach = Classic + "\n" + Star + "\n" + Moving + "\n";
 	public const string OneHintEach = "0040\n1040\n2040421\n";
 
 	public Scene scene;
