@@ -227,6 +227,7 @@ public static class Program
 			shape = "#";
 			break;
 		}
-		return shape + (tile.star ? "*" : " ") + (tile.movable ? " " : "=");
+		Transform star = go.transform.Find("Star");
+		return shape + (star != null && star.gameObject.activeSelf ? "*" : " ") + (tile.movable ? " " : "=");
 	}
 }
