@@ -333,17 +333,10 @@ public class Scene
 		UIM.cursor.SetActive(false);
 		marks.Add(UIM.cursor);
 
-		GameObject offer = Panel("special-offer", out UIM.specialOfferPanel);
-		Label(offer, "offer", "Three hints for a video?");
-		MakeButton(offer, "watch-video", GFM.ShowSpecialRewardVideo, 0, -200);
-		MakeButton(offer, "continue", GFM.ContinueNextLevel, 0, -500);
-		UIM.specialButtonsBlocker = Blocker(offer, "blocker");
-
-		GameObject rate = Panel("rate-us", out UIM.rateUsPanel);
-		Label(rate, "question", "Do you like the game? Rate it!");
-		MakeButton(rate, "rate", GFM.OpenPlay, 0, -200);
-		MakeButton(rate, "later", GFM.ContinueNextLevel, 0, -500);
-		UIM.rateUsButtonsBlocker = Blocker(rate, "blocker");
+		UIM.specialButtonsBlocker = Offer("special-offer", out UIM.specialOfferPanel, "Three hints for a video?",
+			"watch-video", GFM.ShowSpecialRewardVideo, "continue", GFM.ContinueNextLevel);
+		UIM.rateUsButtonsBlocker = Offer("rate-us", out UIM.rateUsPanel, "Do you like the game? Rate it!",
+			"rate", GFM.OpenPlay, "later", GFM.ContinueNextLevel);
 
 		GameObject pause = Panel("pause-panel", out UIM.pauseGame);
 		MakeButton(pause, "resume", () => GFM.PauseGame(false), 0, 0);
@@ -358,16 +351,10 @@ public class Scene
 		Label(movingLocked, "explanation", "Collect more stars to open moving mode.");
 		UIM.movingLockBtn = MakeButton(movingLocked, "ok", GFM.ClickedLockPanel, 0, -300).gameObject;
 
-		GameObject classicOffer = Panel("classic-offer", out UIM.classicSpecialOffer);
-		Label(classicOffer, "offer", "Open classic mode now for a video?");
-		MakeButton(classicOffer, "open-for-video", GFM.ShowModesRewardVideo, 0, -200);
-		MakeButton(classicOffer, "no-thanks", GFM.HideModesSpecialOffer, 0, -500);
-		UIM.classicSoButtonsBlocker = Blocker(classicOffer, "blocker");
-		GameObject movingOffer = Panel("moving-offer", out UIM.movingSpecialOffer);
-		Label(movingOffer, "offer", "Open moving mode now for a video?");
-		MakeButton(movingOffer, "open-for-video", GFM.ShowModesRewardVideo, 0, -200);
-		MakeButton(movingOffer, "no-thanks", GFM.HideModesSpecialOffer, 0, -500);
-		UIM.movingSoButtonsBlocker = Blocker(movingOffer, "blocker");
+		UIM.classicSoButtonsBlocker = Offer("classic-offer", out UIM.classicSpecialOffer, "Open classic mode now for a video?",
+			"open-for-video", GFM.ShowModesRewardVideo, "no-thanks", GFM.HideModesSpecialOffer);
+		UIM.movingSoButtonsBlocker = Offer("moving-offer", out UIM.movingSpecialOffer, "Open moving mode now for a video?",
+			"open-for-video", GFM.ShowModesRewardVideo, "no-thanks", GFM.HideModesSpecialOffer);
 
 		GameObject quit = Panel("quit-dialog", out UIM.quitScreen);
 		Label(quit, "question", "Quit the game?");
@@ -400,6 +387,18 @@ public class Scene
 		blockers.Add(panel);
 		rect = (RectTransform)panel.transform;
 		return panel;
+	}
+
+	/// <summary>
+	/// A panel that asks, with its two buttons and the blocker that covers them while it slides.
+	/// </summary>
+	private GameObject Offer(string name, out RectTransform rect, string question, string yes, Action onYes, string no, Action onNo)
+	{
+		GameObject panel = Panel(name, out rect);
+		Label(panel, "question", question);
+		MakeButton(panel, yes, onYes, 0, -200);
+		MakeButton(panel, no, onNo, 0, -500);
+		return Blocker(panel, "blocker");
 	}
 
 	private GameObject Blocker(GameObject parent, string name)

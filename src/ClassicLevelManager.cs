@@ -23,6 +23,11 @@ public class ClassicLevelManager : MonoBehaviour
 
     public Text starsOnLock;
 
+	// This mode's flags in GFM. The other modes' managers share these rules and read their own.
+	protected virtual bool UnlockMode { get { return GFM.unlockClassicMode; } set { GFM.unlockClassicMode = value; } }
+	protected virtual bool ShowOffer { get { return GFM.showClassicOffer; } set { GFM.showClassicOffer = value; } }
+	protected virtual bool Completed { get { return GFM.completedClassicLevels; } }
+
     public void Init()
     {
 		foreach (TwentyLevelsManager oneParent in twentyLevelParents)
@@ -36,7 +41,7 @@ public class ClassicLevelManager : MonoBehaviour
     /// tiles, starting at 1, 21 and 41. Every panel needs a non-null entry in twentyLevelParents,
     /// or this throws.
     /// </summary>
-    public void Refresh()
+    public virtual void Refresh()
     {
         int tempTotalLevels = totalClassicLevels;
 
@@ -95,7 +100,7 @@ public class ClassicLevelManager : MonoBehaviour
         {
 			if (totalStars - GFM.GM.collectedStars < requiredStars && nextClassicLevel == 0)
 			{
-				GFM.unlockClassicMode = true;
+				UnlockMode = true;
 			}
 			else
 			{
@@ -111,12 +116,12 @@ public class ClassicLevelManager : MonoBehaviour
 
 		// This is reachable only while still locked, since the other branch sets nextClassicLevel
 		// to 1. For example, 35 of 50 stars differs by 15 and shows the offer.
-		if (Mathf.Abs(totalStars - requiredStars) <= 20 && nextClassicLevel == 0 && !GFM.unlockClassicMode)
+		if (Mathf.Abs(totalStars - requiredStars) <= 20 && nextClassicLevel == 0 && !UnlockMode)
 		{
-			GFM.showClassicOffer = true;
+			ShowOffer = true;
 		}
 
-		if (GFM.completedClassicLevels)
+		if (Completed)
 		{
 			badge.SetActive(true);
 		}

@@ -399,19 +399,28 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Language_ChangesTheTextsAndIsKept()
+	public void Language_FollowsTheDeviceThenTheChoiceAndIsKept()
 	{
-		using (Play play = new Play().Start())
+		Application.systemLanguage = SystemLanguage.German;
+		try
 		{
-			play.Tap("language");
-			play.Tap("deutsch");
-			play.Tap("main-menu");
-			play.Tap("settings");
-			Assert.Equal("Ein", play.UIM.musicTextOnOff[0].text);
+			using (Play play = new Play().Start())
+			{
+				play.Tap("settings");
+				Assert.Equal("Ein", play.UIM.musicTextOnOff[0].text);
+				play.Tap("main-menu");
+				play.Tap("language");
+				play.Tap("english");
+				Assert.Equal("On", play.UIM.musicTextOnOff[0].text);
 
-			play.Start();
-			play.Open("star", 1);
-			Assert.Equal("Tipp(3)", play.UIM.hintsGame.GetComponentInChildren<UnityEngine.UI.Text>().text);
+				play.Start();
+				play.Open("star", 1);
+				Assert.Equal("Hint(3)", play.UIM.hintsGame.GetComponentInChildren<UnityEngine.UI.Text>().text);
+			}
+		}
+		finally
+		{
+			Application.systemLanguage = SystemLanguage.English;
 		}
 	}
 
