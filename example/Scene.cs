@@ -27,7 +27,7 @@ public class Scene
 	/// Builds the scene inactive, sets the fields, then wakes it as loading a scene does. The
 	/// thresholds are the stars that open classic and moving mode.
 	/// </summary>
-	public Scene(int width = 720, int starsForClassicMode = 24, int starsForMovingMode = 48)
+	public Scene(int width = 720, int starsForClassicMode = 21, int starsForMovingMode = 42)
 	{
 		GameObject root = new GameObject("scene");
 		root.SetActive(false);

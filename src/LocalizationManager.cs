@@ -6,7 +6,6 @@ using UnityEngine;
 public class LocalizationManager : MonoBehaviour
 {
 	public GameFlowManager GFM;
-	public int language = 1;
 
 	public string On, Off, Hint, Level, TryAgain, OrUseHint, SolvedInMoves, _moves, Target, Best, LevelComplete, CollectedStars;
 
@@ -42,7 +41,6 @@ public class LocalizationManager : MonoBehaviour
 
 	private void SetStrings(int newLanguage)
 	{
-		language = newLanguage;
 		string[] s = strings[newLanguage];
 		On = s[0];
 		Off = s[1];

@@ -23,9 +23,11 @@ public class JobTests
 			play.FollowHint();
 			play.Tap("levels");
 			play.Tap("main-menu");
+			play.Tap("no-thanks");
 			play.Tap("settings");
 			play.Tap("music");
 			play.Tap("main-menu");
+			play.Tap("no-thanks");
 			play.Tap("language");
 			play.Tap("deutsch");
 

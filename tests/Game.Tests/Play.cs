@@ -33,7 +33,7 @@ public class Play : IDisposable
 	/// <summary>
 	/// A start as a new process makes it: nothing kept in memory, only what is on disk.
 	/// </summary>
-	public Play Start(int width = 720, int starsForClassicMode = 24, int starsForMovingMode = 48)
+	public Play Start(int width = 720, int starsForClassicMode = 21, int starsForMovingMode = 42)
 	{
 		Engine.Reset();
 		LevelManager.classicLevelsList.Clear();
