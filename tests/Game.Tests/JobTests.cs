@@ -32,7 +32,7 @@ public class JobTests
 			play.Tap("deutsch");
 
 			play.Start();
-			Assert.Equal("1 / 30", play.GFM.SLM.starsInMainMenu.text);
+			Assert.Equal("3 / 30", play.GFM.SLM.starsInMainMenu.text);
 			Assert.False(play.GFM.music);
 			Assert.Equal("Aus", play.UIM.musicTextOnOff[0].text);
 
@@ -40,7 +40,7 @@ public class JobTests
 			PlayerPrefs.SetInt("firstRun", 6);
 			play.Start();
 			Assert.Equal(10, play.GFM.HM.classicHintList.Count);
-			Assert.Equal(1, play.save.starLevelsSave[0].stars);
+			Assert.Equal(3, play.save.starLevelsSave[0].stars);
 		}
 	}
 
@@ -57,7 +57,7 @@ public class JobTests
 			play.Tap("star-1");
 			play.FollowHint();
 			play.Tap("levels");
-			Assert.Equal(1, play.Button("star-1").stars);
+			Assert.Equal(3, play.Button("star-1").stars);
 			Assert.False(play.Button("star-2").locked);
 			Assert.True(play.Button("star-3").locked);
 		}
@@ -107,20 +107,21 @@ public class JobTests
 			play.Tap("next");
 			play.Wait(1f);
 
-			play.Swipe(1, 1, "right");
-			play.Swipe(1, 0, "up");
+			play.Swipe(1, 0, "right");
+			play.Swipe(1, 1, "down");
+			play.Swipe(0, 1, "right");
 			play.Wait(5f);
 			Assert.Equal("Try again", play.UIM.solvedInText.text);
 
 			play.Tap("restart");
 			play.Wait(1f);
-			play.Swipe(2, 0, "up");
-			play.Swipe(1, 0, "right");
-			play.Swipe(1, 1, "down");
-			play.Swipe(2, 1, "left");
+			play.Swipe(2, 1, "down");
+			play.Swipe(1, 1, "right");
+			play.Swipe(1, 0, "up");
+			play.Swipe(0, 0, "right");
 			play.Wait(5f);
-			Assert.Equal("Collected stars: 1", play.UIM.targetBestText.text);
-			Assert.Equal(1, play.save.starLevelsSave[1].stars);
+			Assert.Equal("Collected stars: 3", play.UIM.targetBestText.text);
+			Assert.Equal(3, play.save.starLevelsSave[1].stars);
 		}
 	}
 
@@ -185,14 +186,14 @@ public class JobTests
 			play.FollowHint();
 			play.Tap("next");
 			play.Wait(1f);
-			GameObject tile = play.Cell(2, 0);
+			GameObject tile = play.Cell(2, 1);
 
-			play.Swipe(2, 0, "up");
-			Assert.Same(tile, play.Cell(2, 1));
-			play.Tap("step-back");
+			play.Swipe(2, 1, "down");
 			Assert.Same(tile, play.Cell(2, 0));
-			Assert.Null(play.Cell(2, 1));
-			Assert.Equal(new Vector3(2, 0), tile.transform.localPosition);
+			play.Tap("step-back");
+			Assert.Same(tile, play.Cell(2, 1));
+			Assert.Null(play.Cell(2, 0));
+			Assert.Equal(new Vector3(2, 1), tile.transform.localPosition);
 			Assert.Empty(play.GM.movesHistory);
 		}
 	}
@@ -206,12 +207,12 @@ public class JobTests
 			play.FollowHint();
 			play.Tap("next");
 			play.Wait(1f);
-			play.Swipe(2, 0, "up");
+			play.Swipe(2, 1, "down");
 
 			play.Tap("restart");
 			play.Wait(1f);
-			Assert.Null(play.Cell(2, 1));
-			Assert.Equal(5, play.Cell(2, 0).GetComponent<Tiles>().id);
+			Assert.Null(play.Cell(2, 0));
+			Assert.Equal(5, play.Cell(2, 1).GetComponent<Tiles>().id);
 			Assert.True(play.GM.playing);
 		}
 	}
@@ -233,13 +234,13 @@ public class JobTests
 			Assert.Equal("Hint(2)", play.UIM.hintsGame.GetComponentInChildren<UnityEngine.UI.Text>().text);
 			Assert.Equal(2, play.save.numberOfHints);
 			Assert.True(play.GM.selector.activeSelf);
-			GameObject tile = play.Cell(1, 1);
-			play.Swipe(1, 1, "right");
+			GameObject tile = play.Cell(1, 0);
+			play.Swipe(1, 0, "right");
 			play.Wait(0.5f);
-			Assert.Same(tile, play.Cell(1, 1));
+			Assert.Same(tile, play.Cell(1, 0));
 
 			play.FollowHint();
-			Assert.Equal("Collected stars: 1", play.UIM.targetBestText.text);
+			Assert.Equal("Collected stars: 3", play.UIM.targetBestText.text);
 		}
 	}
 
@@ -331,21 +332,17 @@ public class JobTests
 	[Fact]
 	public void ModeLock_OpensWhenTheStarsReachItsThreshold()
 	{
-		using (Play play = new Play().Start(starsForClassicMode: 2))
+		using (Play play = new Play().Start(starsForClassicMode: 3))
 		{
 			Assert.True(play.Shown(play.UIM.classicSpecialOffer));
 			play.Tap("no-thanks");
 			play.Tap("classic");
 			Assert.True(play.Shown(play.UIM.classicLockPanel));
-			Assert.Equal("0 / 2", play.GFM.CLM.starsOnLock.text);
+			Assert.Equal("0 / 3", play.GFM.CLM.starsOnLock.text);
 			play.Tap("ok");
 
 			play.Tap("star");
 			play.Tap("star-1");
-			play.FollowHint();
-			play.Tap("next");
-			play.Wait(1f);
-			play.Tap("hint");
 			play.FollowHint();
 			Assert.False(play.UIM.levels.gameObject.activeSelf);
 			play.Tap("home");
