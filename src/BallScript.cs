@@ -99,8 +99,7 @@ public class BallScript : MonoBehaviour
 			Tiles tile = touchingTiles[0];
 			int exit = ExitOf(tile);
 
-			// The tile under the ball cannot be moved: a drag on it is taken back.
-			if (Input.touchCount > 0 && GM.GFM.SM.tileTransform == tile.transform)
+			if (Dragged(tile))
 				GM.GFM.revertMoveInMovingMode = true;
 
 			tileProgress = Mathf.Min(1f, tileProgress + Time.deltaTime / duration);
@@ -122,6 +121,17 @@ public class BallScript : MonoBehaviour
 				break;
 		}
 		moving = false;
+	}
+
+	/// <summary>
+	/// Whether a finger still on the screen drags the tile off its cell. The tile under the ball cannot
+	/// be moved, so SwipeManager takes such a drag back in the next frame.
+	/// </summary>
+	private bool Dragged(Tiles tile)
+	{
+		Vector3 at = tile.transform.localPosition;
+		return Input.touchCount == 1 && Input.GetTouch(0).phase != TouchPhase.Ended
+			&& GM.GFM.SM.tileTransform == tile.transform && (at.x != Mathf.Round(at.x) || at.y != Mathf.Round(at.y));
 	}
 
 	private int ExitOf(Tiles tile)

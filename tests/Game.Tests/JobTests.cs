@@ -170,6 +170,8 @@ public class JobTests
 			play.Swipe(1, 1, "left");
 			Assert.Same(tile, play.Cell(1, 1));
 			Assert.Equal(new Vector3(1, 1), tile.transform.localPosition);
+			play.Swipe(0, 0, "up");
+			Assert.NotNull(play.Cell(0, 1));
 			play.Tap("faster");
 			Assert.Equal(0.28f, ball.duration);
 			play.Wait(2f);
