@@ -43,7 +43,6 @@ namespace UnityEngine
 	/// <summary>Orthographic: orthographicSize is half the view's height in world units.</summary>
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public int pixelWidth = 720;
 		public int pixelHeight = 1280;
@@ -72,7 +71,7 @@ namespace UnityEngine
 	/// <summary>A box of size times the world scale, about the world position.</summary>
 	public class BoxCollider2D : Collider2D
 	{
-		public Vector2 size = Vector2.one;
+		public Vector2 size = new Vector2(1f, 1f);
 
 		/// <summary>How far along the ray the box begins: 0 when it holds the origin, -1 when missed.</summary>
 		internal float Distance(Vector2 origin, Vector2 direction)
@@ -101,7 +100,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public float distance;
 	}
 
 	public static class Physics2D
@@ -121,7 +119,6 @@ namespace UnityEngine
 				{
 					best = distance;
 					hit.collider = box;
-					hit.distance = distance;
 				}
 			}
 			return hit;
