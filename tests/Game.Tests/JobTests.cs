@@ -97,15 +97,24 @@ public class JobTests
 		}
 	}
 
+	/// <summary>
+	/// Star level 1 plays its hint; next opens level 2.
+	/// </summary>
+	private static Play StarLevelTwo()
+	{
+		Play play = new Play().Start();
+		play.Open("star", 1);
+		play.FollowHint();
+		play.Tap("next");
+		play.Wait(1f);
+		return play;
+	}
+
 	[Fact]
 	public void StarLevel_CountsTheStarsOnThePathAndLosesWithoutOne()
 	{
-		using (Play play = new Play().Start())
+		using (Play play = StarLevelTwo())
 		{
-			play.Open("star", 1);
-			play.FollowHint();
-			play.Tap("next");
-			play.Wait(1f);
 
 			play.Swipe(1, 0, "right");
 			play.Swipe(1, 1, "down");
@@ -182,12 +191,8 @@ public class JobTests
 	[Fact]
 	public void StepBack_UndoesTheLastMove()
 	{
-		using (Play play = new Play().Start())
+		using (Play play = StarLevelTwo())
 		{
-			play.Open("star", 1);
-			play.FollowHint();
-			play.Tap("next");
-			play.Wait(1f);
 			GameObject tile = play.Cell(2, 1);
 
 			play.Swipe(2, 1, "down");
@@ -203,12 +208,8 @@ public class JobTests
 	[Fact]
 	public void Restart_StartsTheLevelAgainFromItsLayout()
 	{
-		using (Play play = new Play().Start())
+		using (Play play = StarLevelTwo())
 		{
-			play.Open("star", 1);
-			play.FollowHint();
-			play.Tap("next");
-			play.Wait(1f);
 			play.Swipe(2, 1, "down");
 
 			play.Tap("restart");
@@ -249,12 +250,8 @@ public class JobTests
 	[Fact]
 	public void NoHintsLeft_TheVideoGivesOneHint()
 	{
-		using (Play play = new Play().Start())
+		using (Play play = StarLevelTwo())
 		{
-			play.Open("star", 1);
-			play.FollowHint();
-			play.Tap("next");
-			play.Wait(1f);
 			for (int spent = 0; spent < 3; spent++)
 			{
 				play.Tap("hint");
