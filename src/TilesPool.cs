@@ -28,7 +28,6 @@ public class TilesPool : MonoBehaviour
 			Tiles tile = go.GetComponent<Tiles>();
 			tile.rotation = rotation;
 			tile.movable = movable;
-			tile.hint = false;
 			return go;
 		}
 
