@@ -42,6 +42,7 @@ public class BallScript : MonoBehaviour
 		touchingTiles.Clear();
 		touchingTiles.Add(start);
 		tileProgress = 0;
+		moving = false;
 		transform.localPosition = start.transform.localPosition;
 	}
 
@@ -99,7 +100,7 @@ public class BallScript : MonoBehaviour
 			Tiles tile = touchingTiles[0];
 			int exit = ExitOf(tile);
 
-			if (Dragged(tile))
+			if (Dragged())
 				GM.GFM.revertMoveInMovingMode = true;
 
 			tileProgress = Mathf.Min(1f, tileProgress + Time.deltaTime / duration);
@@ -124,14 +125,17 @@ public class BallScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Whether a finger still on the screen drags the tile off its cell. The tile under the ball cannot
-	/// be moved, so SwipeManager takes such a drag back in the next frame.
+	/// Whether a finger still on the screen drags a tile the ball has entered off its cell. Such a tile
+	/// cannot be moved, so SwipeManager takes the drag back in the next frame.
 	/// </summary>
-	private bool Dragged(Tiles tile)
+	private bool Dragged()
 	{
-		Vector3 at = tile.transform.localPosition;
+		Transform dragged = GM.GFM.SM.tileTransform;
+		if (dragged == null || dragged.GetComponent<Tiles>().playing)
+			return false;
+		Vector3 at = dragged.localPosition;
 		return Input.touchCount == 1 && Input.GetTouch(0).phase != TouchPhase.Ended
-			&& GM.GFM.SM.tileTransform == tile.transform && (at.x != Mathf.Round(at.x) || at.y != Mathf.Round(at.y));
+			&& (at.x != Mathf.Round(at.x) || at.y != Mathf.Round(at.y));
 	}
 
 	private int ExitOf(Tiles tile)

@@ -189,6 +189,48 @@ public class JobTests
 	}
 
 	[Fact]
+	public void MovingLevel_AfterARestartDuringTheRollAFinishedPathWinsAtOnce()
+	{
+		using (Play play = MovingLevelTwo())
+		{
+			play.Wait(7f);
+			Assert.True(play.GM.ball.GetComponent<BallScript>().moving);
+			play.Tap("restart");
+			play.Wait(1f);
+			play.Swipe(1, 1, "left");
+			play.Swipe(2, 0, "left");
+			play.Swipe(1, 0, "up");
+			play.Wait(2f);
+
+			Assert.Equal("Solved in 3 moves", play.UIM.solvedInText.text);
+		}
+	}
+
+	[Fact]
+	public void MovingLevel_ASwipeOfAPassedTileIsRefusedAndTheNextOneCounts()
+	{
+		using (Play play = new Play().Start())
+		{
+			play.Load("moving", 6);
+			play.Swipe(2, 2, "down");
+			play.Swipe(1, 2, "right");
+			play.Swipe(2, 2, "up");
+			play.Swipe(2, 1, "up");
+			play.Swipe(1, 1, "right");
+			BallScript ball = play.GM.ball.GetComponent<BallScript>();
+			GameObject passed = play.Cell(2, 2), last = play.Cell(2, 1);
+			for (int i = 0; i < 200 && ball.touchingTiles[0].gameObject != last; i++)
+				play.Wait(0.1f);
+
+			play.Swipe(2, 2, "left");
+			Assert.Same(passed, play.Cell(2, 2));
+			play.Swipe(1, 0, "up");
+			play.Wait(3f);
+			Assert.Equal("Solved in 6 moves", play.UIM.solvedInText.text);
+		}
+	}
+
+	[Fact]
 	public void StepBack_UndoesTheLastMove()
 	{
 		using (Play play = StarLevelTwo())
