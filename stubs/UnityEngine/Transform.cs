@@ -15,20 +15,36 @@ namespace UnityEngine
 		{
 		}
 
-		/// <summary>Setting the parent keeps the world position.</summary>
+		/// <summary>
+		/// Setting the parent keeps the world position, worked out only through the transforms between
+		/// the old parent and the new one, so that a move between siblings adds no rounding.
+		/// </summary>
 		public Transform parent
 		{
 			get { return parentTransform; }
 			set
 			{
-				Vector3 world = position;
+				Transform common = value;
+				while (common != null && !IsChildOf(common))
+					common = common.parent;
+				Vector3 point = localPosition;
+				for (Transform t = parentTransform; t != common; t = t.parent)
+					point = t.localPosition + t.localRotation * Scale(t.localScale, point);
 				if (parentTransform != null)
 					parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (value != null)
 					value.children.Add(this);
-				position = world;
+				localPosition = value == common ? point : value.InverseTransformPoint(point, common);
 			}
+		}
+
+		private bool IsChildOf(Transform ancestor)
+		{
+			for (Transform t = parentTransform; t != null; t = t.parent)
+				if (t == ancestor)
+					return true;
+			return false;
 		}
 
 		public int childCount { get { return children.Count; } }
@@ -49,7 +65,12 @@ namespace UnityEngine
 		public Vector3 position
 		{
 			get { return parent == null ? localPosition : parent.TransformPoint(localPosition); }
-			set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
+			set
+			{
+				// A position the transform already has changes nothing: no rounding on the way back.
+				if (value != position)
+					localPosition = parent == null ? value : parent.InverseTransformPoint(value, null);
+			}
 		}
 
 		public Quaternion rotation
@@ -81,9 +102,10 @@ namespace UnityEngine
 			return parent == null ? p : parent.TransformPoint(p);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 point)
+		/// <summary>A point in the space of an ancestor (null: the world) into this transform's space.</summary>
+		private Vector3 InverseTransformPoint(Vector3 point, Transform ancestor)
 		{
-			Vector3 p = parent == null ? point : parent.InverseTransformPoint(point);
+			Vector3 p = parent == ancestor ? point : parent.InverseTransformPoint(point, ancestor);
 			p = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Divide(p.x, localScale.x), Divide(p.y, localScale.y), Divide(p.z, localScale.z));
 		}

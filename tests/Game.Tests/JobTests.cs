@@ -124,14 +124,22 @@ public class JobTests
 
 			play.Tap("restart");
 			play.Wait(1f);
-			play.Swipe(2, 1, "down");
-			play.Swipe(1, 1, "right");
-			play.Swipe(1, 0, "up");
-			play.Swipe(0, 0, "right");
-			play.Wait(5f);
-			Assert.Equal("Collected stars: 3", play.UIM.targetBestText.text);
-			Assert.Equal(3, play.save.starLevelsSave[1].stars);
+			WinStarLevelTwo(play);
 		}
+	}
+
+	/// <summary>
+	/// The path through star level 2's three stars.
+	/// </summary>
+	private static void WinStarLevelTwo(Play play)
+	{
+		play.Swipe(2, 1, "down");
+		play.Swipe(1, 1, "right");
+		play.Swipe(1, 0, "up");
+		play.Swipe(0, 0, "right");
+		play.Wait(5f);
+		Assert.Equal("Collected stars: 3", play.UIM.targetBestText.text);
+		Assert.Equal(3, play.save.starLevelsSave[1].stars);
 	}
 
 	/// <summary>
@@ -493,13 +501,28 @@ public class JobTests
 	[InlineData(400, 310f, 1f, 0.95f)]
 	[InlineData(300, 310f, 0.9f, 0.85f)]
 	[InlineData(720, 340f, 1f, 1f)]
-	public void SmallScreens_GetTheirLayout(int width, float firstButtonY, float buttonsScale, float boardScale)
+	public void SmallScreens_GetTheirLayoutAndThePlayersSwipes(int width, float firstButtonY, float buttonsScale, float boardScale)
 	{
 		using (Play play = new Play().Start(width))
 		{
 			Assert.Equal(firstButtonY, play.GFM.RM.mainMenuButtons[0].anchoredPosition.y);
 			Assert.Equal(buttonsScale, play.GFM.RM.mainMenuButtonsParent.localScale.x);
 			Assert.Equal(boardScale, play.GFM.gameParent.transform.localScale.x);
+			play.Open("star", 1);
+			play.FollowHint();
+			play.Tap("levels");
+			play.Tap("star-2");
+			play.Wait(1f);
+			WinStarLevelTwo(play);
+
+			play.Tap("levels");
+			play.Back();
+			play.Tap("open-for-video");
+			play.Wait(2f);
+			play.Open("classic", 1);
+			play.Swipe(2, 0, "left");
+			play.Wait(4f);
+			Assert.Equal("Solved in 1 moves", play.UIM.solvedInText.text);
 		}
 	}
 
