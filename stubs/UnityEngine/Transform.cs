@@ -17,7 +17,7 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Setting the parent keeps the world position, worked out only through the transforms between
-		/// the old parent and the new one, so that a move between siblings adds no rounding.
+		/// the old parent and the new one, so that a move to the parent's parent, or back, adds no rounding.
 		/// </summary>
 		public Transform parent
 		{
