@@ -668,6 +668,11 @@ public class GameFlowManager : MonoBehaviour
 			temporarySave.classicLevelsSave[thisLevelID].moves = tempMoves;
 			temporarySave.classicLevelsSave[thisLevelID].stars = GM.collectedStars;
         }
+
+        // The total is adjusted by the change on this level only. For example, 2 stars before and
+        // 3 now adds 1.
+        temporarySave.totalClassicStars -= previousStarsOnThisLevel;
+        temporarySave.totalClassicStars += temporarySave.classicLevelsSave[GM.thisLevelID].stars;
         
         yield return null;
 
@@ -690,11 +695,6 @@ public class GameFlowManager : MonoBehaviour
         }
         
         yield return null;
-
-        // The total is adjusted by the change on this level only. For example, 2 stars before and
-        // 3 now adds 1.
-        temporarySave.totalClassicStars -= previousStarsOnThisLevel;
-        temporarySave.totalClassicStars += temporarySave.classicLevelsSave[GM.thisLevelID].stars;
 
 		LLM.bestMoves = temporarySave.classicLevelsSave[thisLevelID].moves;
 
@@ -720,6 +720,9 @@ public class GameFlowManager : MonoBehaviour
 		{
 			temporarySave.starLevelsSave[thisLevelID].stars = GM.collectedStars;
 		}
+
+		temporarySave.totalStarStars -= previousStarsOnThisLevel;
+		temporarySave.totalStarStars += temporarySave.starLevelsSave[thisLevelID].stars;
 		
 		yield return null;
 		
@@ -742,9 +745,6 @@ public class GameFlowManager : MonoBehaviour
 		
 		yield return null;
 
-		temporarySave.totalStarStars -= previousStarsOnThisLevel;
-		temporarySave.totalStarStars += temporarySave.starLevelsSave[thisLevelID].stars;
-
 		LLM.bestMoves = temporarySave.starLevelsSave[thisLevelID].moves;
 
 		temporarySave.numberOfHints = HM.currentHintCount;
@@ -764,6 +764,9 @@ public class GameFlowManager : MonoBehaviour
 			temporarySave.movingLevelsSave[thisLevelID].moves = tempMoves;
 			temporarySave.movingLevelsSave[thisLevelID].stars = GM.collectedStars;
 		}
+
+		temporarySave.totalMovingStars -= previousStarsOnThisLevel;
+		temporarySave.totalMovingStars += temporarySave.movingLevelsSave[thisLevelID].stars;
 		
 		yield return null;
 		
@@ -784,9 +787,6 @@ public class GameFlowManager : MonoBehaviour
 		}
 		
 		yield return null;
-		
-		temporarySave.totalMovingStars -= previousStarsOnThisLevel;
-		temporarySave.totalMovingStars += temporarySave.movingLevelsSave[thisLevelID].stars;
 
 		LLM.bestMoves = temporarySave.movingLevelsSave[thisLevelID].moves;
 

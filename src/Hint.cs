@@ -22,6 +22,9 @@ public class Hint : MonoBehaviour
 
     void InitAndStart()
     {
+        // The destroy animation left it spun and raised; it comes back upright on its tile.
+        tr.localRotation = Quaternion.identity;
+        tr.localPosition = Vector3.zero;
         tr.localScale = new Vector3(0, 0);
 
         gameObject.GetComponent<SpriteRenderer>().color = Color.white;
@@ -95,8 +98,10 @@ public class Hint : MonoBehaviour
 
     public void DestroyThisGameObject()
     {
-        // Stopping the bounce first keeps it from fighting the scale set by the destroy animation.
+        // Stopping the entrance and the bounce first keeps them from fighting the scale set by the
+        // destroy animation.
         bouncing = false;
+        StopAllCoroutines();
 
         StartCoroutine(DestroyAnimation());
     }

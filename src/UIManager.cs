@@ -169,8 +169,8 @@ public class UIManager : MonoBehaviour {
 				menuObjects[i].SetActive(false);
 			}
 		}
-		// Returning to the first menu may bring up the mode offers.
-		if (id == 0) {
+		// Returning to the first menu may bring up the mode offers, unless an unlock is pending.
+		if (id == 0 && !GFM.unlockClassicMode && !GFM.unlockMovingMode) {
 			if (GFM.showClassicOffer || GFM.showMovingOffer) {
 				ShowModesOffer();
 			}

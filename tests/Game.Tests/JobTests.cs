@@ -333,6 +333,13 @@ public class JobTests
 			play.Tap("home");
 			play.Load("star", 10);
 			Assert.False(play.GM.end.GetComponent<Tiles>().hint);
+
+			// The same end carries the classic mode's hint, shown again as it was before its spin.
+			play.Load("classic", 10);
+			Transform hint = play.GM.end.transform.Find("Hint");
+			Assert.True(hint.gameObject.activeSelf);
+			Assert.Equal(0f, hint.localEulerAngles.z);
+			Assert.True(hint.localPosition == Vector3.zero);
 		}
 	}
 
